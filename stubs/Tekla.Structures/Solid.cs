@@ -1,0 +1,122 @@
+// Stand-in for the host's Open API (written for this project, not the host's code).
+// Namespace Tekla.Structures.Solid: the faces of a solid, each made of loops of vertices. The
+// first loop is the outer one (counter-clockwise seen from outside), further loops are holes.
+using System.Collections.Generic;
+using Tekla.Structures.Geometry3d;
+
+namespace Tekla.Structures.Solid
+{
+    public class Face
+    {
+        private readonly List<Loop> loops = new List<Loop>();
+
+        internal Face(List<List<Point>> loops)
+        {
+            foreach (var points in loops)
+                this.loops.Add(new Loop(points));
+            Normal = NewellNormal(loops[0]);
+        }
+
+        /// <summary>The outward unit normal, from the outer loop.</summary>
+        public Vector Normal { get; private set; }
+
+        public LoopEnumerator GetLoopEnumerator()
+        {
+            return new LoopEnumerator(loops);
+        }
+
+        // Newell's method: the summed cross products of a counter-clockwise loop point outwards.
+        private static Vector NewellNormal(List<Point> loop)
+        {
+            var n = new Vector(0, 0, 0);
+            for (int i = 0; i < loop.Count; i++)
+            {
+                Point a = loop[i];
+                Point b = loop[(i + 1) % loop.Count];
+                n.X += (a.Y - b.Y) * (a.Z + b.Z);
+                n.Y += (a.Z - b.Z) * (a.X + b.X);
+                n.Z += (a.X - b.X) * (a.Y + b.Y);
+            }
+            n.Normalize();
+            return n;
+        }
+    }
+
+    public class Loop
+    {
+        private readonly List<Point> vertices;
+
+        internal Loop(List<Point> vertices)
+        {
+            this.vertices = vertices;
+        }
+
+        public VertexEnumerator GetVertexEnumerator()
+        {
+            return new VertexEnumerator(vertices);
+        }
+    }
+
+    public class FaceEnumerator
+    {
+        private readonly List<Face> faces;
+        private int index = -1;
+
+        internal FaceEnumerator(List<Face> faces)
+        {
+            this.faces = faces;
+        }
+
+        public Face Current
+        {
+            get { return faces[index]; }
+        }
+
+        public bool MoveNext()
+        {
+            return ++index < faces.Count;
+        }
+    }
+
+    public class LoopEnumerator
+    {
+        private readonly List<Loop> loops;
+        private int index = -1;
+
+        internal LoopEnumerator(List<Loop> loops)
+        {
+            this.loops = loops;
+        }
+
+        public Loop Current
+        {
+            get { return loops[index]; }
+        }
+
+        public bool MoveNext()
+        {
+            return ++index < loops.Count;
+        }
+    }
+
+    public class VertexEnumerator
+    {
+        private readonly List<Point> vertices;
+        private int index = -1;
+
+        internal VertexEnumerator(List<Point> vertices)
+        {
+            this.vertices = vertices;
+        }
+
+        public Point Current
+        {
+            get { return vertices[index]; }
+        }
+
+        public bool MoveNext()
+        {
+            return ++index < vertices.Count;
+        }
+    }
+}
