@@ -7,6 +7,7 @@ using System.Threading.Tasks;
 using Tekla.Structures.Model;
 using System.Threading;
 using TeklaClient.Sqlite;
+using TeklaClient.Entry;
 using Tekla.Structures.Model.UI;
 using System.Runtime.CompilerServices;
 using log4net;
@@ -263,13 +264,15 @@ namespace TeklaClient.Attribute
 							 ListAttrs.FirstOrDefault(p => p.Name == "PartPos").Name = "AssemblyPos";
 
 							 // The order matters: every rename changes what the later lookups by
-							 // name can find.
+							 // name can find. In English no "Name" is left for the last one.
 							 var eltPartPosItem = ListAttrs.Find(p => p.Name == (languageType == 0 ? "Name" : "PartType"));
 							 if (eltPartPosItem != null)
 								 eltPartPosItem.Name = languageType == 0 ? "PartClass" : "PartType";
 
 							 //4->构件类型英文名称  8 -> 构件类型英文名称
-							 ListAttrs.FirstOrDefault(p => p.Name == "Name").Name = languageType == 0 ? "PartType" : "PartTypeCn";
+							 var eltNameItem = ListAttrs.FirstOrDefault(p => p.Name == "Name");
+							 if (eltNameItem != null)
+								 eltNameItem.Name = languageType == 0 ? "PartType" : "PartTypeCn";
 							 //GUID
 							 ListAttrs.Add(new ElementAttributeItem("model_guid", part.Identifier.GUID.ToString(), "ExportDetailSet"));
 
@@ -653,6 +656,41 @@ namespace TeklaClient.Attribute
 				return null;
 			}
 		}
+
+        #region 条目
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public EntryItem ExportAttributeOnePart(Part part)
+        {
+            return ExportAttributeOne(part);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public EntryItem ExportAttributeOneBoltGroup(BoltGroup boltGroup)
+        {
+            return ExportAttributeOne(boltGroup);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public EntryItem ExportAttributeOneReinforcement(Reinforcement reinforcement)
+        {
+            return ExportAttributeOne(reinforcement);
+        }
+
+        /// <summary>
+        /// The entry's attribute holds the object's user properties and its "GUID Id".
+        /// </summary>
+        private EntryItem ExportAttributeOne(ModelObject modelObject)
+        {
+            var attribute = new Dictionary<string, object>(modelObject.GetAllUserProperties());
+            attribute["GUID Id"] = modelObject.Identifier.GUID.ToString();
+            return new EntryItem { attribute = attribute };
+        }
+
+        public int GetLevleColor(string name)
+        {
+            return Exporter_Obj.GetLevleColor(name);
+        }
+        #endregion
 
         #region 图纸数据
         /// <summary>

@@ -39,5 +39,25 @@ namespace TeklaClient.Entry
 		public int isExportDwg { get; set; }
 
 		public int isGrid { get; set; }
+
+		public TractionPart tractionPart = new TractionPart();
+
+		public int performent;
+
+		public int lookType;
+
+		public System.Collections.Generic.List<EntryItem> aEntryItem = new System.Collections.Generic.List<EntryItem>();
+
+		public ExportState exportState = new ExportState();
+
+		public int maximumLimit;
+
+		public string currPath;
+
+		public BaseInfo baseinfo = new BaseInfo();
+
+		public string RworkingFolder;
+
+		public string RmodelName;
 	}
 }

@@ -27,5 +27,32 @@ namespace TeklaClient.Entry
 		public List<ObjEntryItem> ListObjEntryItem;
 
 		public string Id { get; set; }
+
+		public Dictionary<string, ObjEntryItem> dicData = new Dictionary<string, ObjEntryItem>();
+
+		private static System.Collections.Concurrent.ConcurrentDictionary<string, ObjEntry> entries = new System.Collections.Concurrent.ConcurrentDictionary<string, ObjEntry>();
+
+		/// <summary>
+		/// The entry of the object exported under currPath, whose folder it makes.
+		/// </summary>
+		public static ObjEntry CreateObject(BaseInfo baseinfo, string currPath)
+		{
+			System.IO.Directory.CreateDirectory(currPath);
+			return entries.GetOrAdd(currPath, path => new ObjEntry { Id = path, ListObjEntryItem = new List<ObjEntryItem>() });
+		}
+
+		/// <summary>
+		/// The first face of the entry made for path, or null.
+		/// </summary>
+		public static ObjEntryFItem getEntity(string path)
+		{
+			ObjEntry entry;
+			if (!entries.TryGetValue(path, out entry))
+				return null;
+			foreach (ObjEntryItem item in entry.ListObjEntryItem)
+				if (item.listF != null && item.listF.Count > 0)
+					return item.listF[0];
+			return null;
+		}
 	}
 }

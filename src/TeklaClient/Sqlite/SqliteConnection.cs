@@ -12,6 +12,10 @@ namespace TeklaClient.Sqlite
         private string mDatabasePath { get; set; }
         private SQLiteConnection mDataConection { get; set; }
         /// <summary>
+        /// 数据库连接
+        /// </summary>
+        public SQLiteConnection sqlDb { get { return mDataConection; } }
+        /// <summary>
         /// One shared connection per process. Only the path given on the first call is used; later
         /// calls with another path still get the connection to the first file until destroy() runs.
         /// </summary>
@@ -48,6 +52,22 @@ namespace TeklaClient.Sqlite
             }
         }
         /// <summary>
+        /// 打开项目的IFC数据库：dbPath 文件夹下的 workid.sqlite，不与共享实例合用
+        /// </summary>
+        public static SqliteConnection GetIFCDbSql(string workid, string dbPath)
+        {
+            return new SqliteConnection(System.IO.Path.Combine(dbPath, workid + ".sqlite"));
+        }
+        /// <summary>
+        /// 图纸数据库：共享实例，图纸表已建；尚未打开时为 null
+        /// </summary>
+        public static SqliteConnection GetDrawingDb()
+        {
+            if (instance_ != null)
+                instance_.InitDrawing();
+            return instance_;
+        }
+        /// <summary>
         /// 构造函数
         /// </summary>
         /// <param name="databasePath">Sqlite数据库文件路径</param>
@@ -63,6 +83,38 @@ namespace TeklaClient.Sqlite
         {
             mDataConection = new SQLiteConnection(mDatabasePath);
             createTables();
+        }
+        /// <summary>
+        /// 建表
+        /// </summary>
+        private void createTables()
+        {
+            mDataConection.CreateTable<model_property>();
+            mDataConection.CreateTable<model_tree>();
+            mDataConection.CreateTable<model_type>();
+            mDataConection.CreateTable<model_drawing>();
+            mDataConection.CreateTable<model_drawing_rvtid>();
+        }
+        /// <summary>
+        /// 释放
+        /// </summary>
+        public void Dispose()
+        {
+            mDataConection.Dispose();
+        }
+        /// <summary>
+        /// 批量添加
+        /// </summary>
+        public int BulkInsertAll<T>(List<T> list)
+        {
+            return mDataConection.InsertAll(list);
+        }
+        /// <summary>
+        /// 查询
+        /// </summary>
+        public List<T> FindWithQuery<T>(string sql) where T : new()
+        {
+            return mDataConection.Query<T>(sql);
         }
         /// <summary>
         /// 关闭
