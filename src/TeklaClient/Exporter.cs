@@ -69,6 +69,13 @@ namespace TeklaClient
                             objIndexList.Skip(index - 1).Select(t => t.Value) :
                             objIndexList.Skip(index - 1).Take(objExportRate).Select(t => t.Value);
 
+                        foreach (var obj in str)
+                        {
+                            var exporterObj = new Exporter_Obj { entryParameter = entryParameter };
+                            exporterObj.IntiaObjHeader();
+                            exporterObj.DoObj(entryParameter);
+                            exporterObj.Export(obj, index, entryParameter, idList, colors);
+                        }
                         return 0;
 
                     }
@@ -78,7 +85,7 @@ namespace TeklaClient
 
                 // The OBJ file is named after the model name up to its first dot. These writes run
                 // while the batch tasks may still be executing.
-                InitiaWriter(mo.GetInfo().ModelName.Split('.')[0] + ".obj");
+                InitiaWriter(mo.GetInfo().ModelName.Split('.')[0] + ".obj").Close();
                 Writemtl();
 
                 // WhenAll over an empty array completes at once, so the message is still raised
@@ -92,7 +99,7 @@ namespace TeklaClient
             }
 
             {
-                InitiaWriter("5340000.obj");
+                InitiaWriter("5340000.obj").Close();
                 //foreach vertex to write
                 var content = "v " + 1234 + " " + 1234005 + " " + 11234.0 + "\r\n";
 
@@ -103,7 +110,8 @@ namespace TeklaClient
                 // Round-tripping through ASCII turns every non-ASCII character into '?'.
                 var content2 = Encoding.ASCII.GetBytes(content);
 
-                InitiaWriter("face.obj").Write(Encoding.UTF8.GetString(content2));
+                using (var faceWriter = InitiaWriter("face.obj"))
+                    faceWriter.Write(Encoding.UTF8.GetString(content2));
             }
 
             return true;
@@ -270,7 +278,7 @@ namespace TeklaClient
 
         /// <summary>
         /// Opens in append mode, so a file that already exists keeps its old content. The SDD_Model
-        /// folder must exist or the constructor throws. The caller owns the returned writer.
+        /// folder must exist or the constructor throws. The caller owns the returned writer and closes it.
         /// </summary>
         private StreamWriter InitiaWriter(string name, bool withMtl = true)
         {

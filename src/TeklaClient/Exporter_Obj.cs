@@ -30,7 +30,7 @@ namespace TeklaClient
     /// </summary>
     public class Exporter_Obj
     {
-        private EntryParameter entryParameter;
+        public EntryParameter entryParameter;
         ConcurrentDictionary<string, string> idList;
         /// <summary>
         /// Matches the step of 22 used in GetLevleColor.
@@ -102,6 +102,8 @@ namespace TeklaClient
             {
                 this.ExportRebarSet((RebarSet)pModelObject, entryParameter.tractionPart.GetSerialNumber(pModelObject));
             }
+            else if (pModelObject is Assembly)
+                this.ExportOneAss((Assembly)pModelObject, entryParameter.tractionPart.GetSerialNumber(pModelObject));
             else if (pModelObject is Fitting)
             {
                 Fitting fitting = (Fitting)pModelObject;
@@ -170,7 +172,7 @@ namespace TeklaClient
         /// "12F" gives 243. Names not starting with a digit give 1. An empty name throws, and so
         /// does a remainder that is not an integer.
         /// </summary>
-        private int GetLevleColor(string name)
+        internal static int GetLevleColor(string name)
         {
 
             int iLevel = 1;
@@ -433,12 +435,11 @@ namespace TeklaClient
         private void WriteOBJFile()
         {
             // If the limit was reached, nothing is closed or written, including the
-            // conversion-info file.
+            // conversion-info file. The writers, writer among them, are closed after the vn lines.
             if (faceAfterComplile >= entryParameter.maximumLimit)
             {
                 return;
             }
-            writer.Close();
             foreach (var kp in dicFaceToVn)
             {
                 if (faceAfterComplile >= entryParameter.maximumLimit)
@@ -469,9 +470,11 @@ namespace TeklaClient
                 int vertex_max = 0;
                 int vertex_min = 0;
                 int countVertex = 0;
-                String str = wt.NewLine;//获取路径
-                string[] split = str.Split(Path.DirectorySeparatorChar);//根据路径查询文件名
-                getVn(ObjEntry.getEntity(wt.NewLine), dicFaceToVn[Convert.ToInt32(split[split.Length - 1])], ref vertex_max, ref vertex_min);
+                String str = ((FileStream)wt.BaseStream)?.Name;//获取路径
+                string[] split = Path.GetFileName(str ?? "").Split('_');//根据路径查询文件名: i_data_assembly.obj
+                int key;
+                if (int.TryParse(split[0], out key) && dicFaceToVn.ContainsKey(key))
+                    getVn(ObjEntry.getEntity(str), dicFaceToVn[key], ref vertex_max, ref vertex_min);
                 if (vertex_max > 0 && vertex_min > 0)
                 {
                     wt.WriteLine("vn {0} {1} {2}", vertex_max, vertex_min, countVertex);
@@ -480,6 +483,7 @@ namespace TeklaClient
             }
             // The conversion-info file is written only after every writer has been closed.
             string apath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\Zenlevo", "temp");//获取公共临时文件
+            COM.CreatePath(apath);
             ConvertInfoTools.ConvertInfoTools.WriteConverInfoJson(apath + "\\convertInfo.dat", new ConvertInfoTools.ConvertInfo() { suffix = "obj" });
         }
 
@@ -596,9 +600,7 @@ namespace TeklaClient
             else
             {//缺失文件
                 // With no file at url, a new writer overwrites it and is appended to writers. The
-                // previous writer_b is closed first unless its NewLine contains url.
-                if (writer_b != null && !writer_b.NewLine.Contains(url))
-                    writer_b.Close();
+                // previous writer_b stays open in writers; WriteOBJFile closes them all.
                 writer_b = new StreamWriter(url);
                 writers.Add(writer_b);
             }
@@ -612,12 +614,13 @@ namespace TeklaClient
             // 3.
             if (entryParameter.performent == 3 || entryParameter.performent == 1)
             {
+                // writer_b now holds the .obj file open, so its header lines all go through it.
                 writer_b = InitiaWriter(entryParameter.currPath + ".obj");
                 //变色
                 this.colorStr = COM.getColors();
-                COM.SetFileText(entryParameter.currPath + ".obj", "#MTL clrxxx_usr4", true);
+                COM.SetFileText(entryParameter.currPath + ".obj", "#MTL clrxxx_usr4", stream: writer_b);
                 COM.SetFileText(entryParameter.currPath + ".obj", "#MTL new_color", stream: writer_b);
-                COM.SetFileText(entryParameter.currPath + ".obj", "#MTL file://data.mtl", true);
+                COM.SetFileText(entryParameter.currPath + ".obj", "#MTL file://data.mtl", stream: writer_b);
                 COM.SetFileText(entryParameter.currPath + ".obj", "#MTL 其他", stream: writer_b);
                 //手动录入
                 COM.SetFileText(entryParameter.currPath + "_type.obj", "#MTL new_status_usr1", stream: writer_b);
@@ -647,6 +650,7 @@ namespace TeklaClient
                 }
                 else
                     url = Path.Combine(entryParameter.currPath, "data");
+                COM.CreatePath(url);
                 // Files 1..40 that already exist are left as they are. Each missing one opens a
                 // writer and adds it to writers.
                 for (int i = 1; i <= 40; i++)
@@ -670,7 +674,6 @@ namespace TeklaClient
                 InitiaWriter(entryParameter.currPath + ".obj");
             if (objEntry.dicData.Count == 1 && performent.performent == 1)
                 dicVnIndex.Add(0, 0);
-            w.Close();
             // Uses the middle writer: with 40 writers this is index 20, with 3 it is index 1.
             writer = writers[writers.Count / 2];
             // Integer division. For example 7 entries over 2 writers gives 3.
@@ -796,10 +799,17 @@ namespace TeklaClient
         }
     }
 
+    public delegate void ValueChangedEventHandler(object sender, ValueEventArgs e);
+
     //添加进度条
     public class ValueEventArgs : EventArgs
     {
         int val;
+        public ValueEventArgs(string message)
+        {
+            this.Message = message;
+        }
+        public string Message { get; set; }
         public int Value
         {
             set { this.val = value; }
