@@ -52,12 +52,10 @@ namespace Helper
                     // RollingFileAppender or the cast throws.
                     if (item.Name == "LogFileAppender")
                     {
-                        // Shutdown comes first so the old log file is released before File is
-                        // changed. ActivateOptions is needed to apply the new path.
-                        LogManager.Shutdown();
+                        // ActivateOptions releases the old log file and opens the new path; the
+                        // appender stays attached, so logging goes on into the new file.
                         ((log4net.Appender.RollingFileAppender)item).File = pLogPath + @"\" + (IsAppenderIsFileName ? pLogFileName : DateTime.Now.ToString("yyyyMMdd") + ".log");
                         ((log4net.Appender.RollingFileAppender)item).ActivateOptions();
-                        LogManager.ResetConfiguration(System.Reflection.Assembly.GetExecutingAssembly());
                     }
                 }
                 if (IsAppenderIsFileName)
