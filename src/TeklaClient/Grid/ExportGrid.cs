@@ -69,15 +69,15 @@ namespace TeklaClient.Grid
                                 // The radius is a length, so it is scaled but not shifted by the
                                 // offsets.
                                 arcoutput.Radius = item1.Radius / units;
-                                arcoutput.Center = new XY();
-                                arcoutput.Center.X = item1.CenterPoint.X / units - xdefset;
-                                arcoutput.Center.Y = item1.CenterPoint.Y / units - ydefset;
-                                arcoutput.Start = new XY();
-                                arcoutput.Start.X = item1.StartPoint.X / units - xdefset;
-                                arcoutput.Start.Y = item1.StartPoint.Y / units - ydefset;
-                                arcoutput.End = new XY();
-                                arcoutput.End.X = item1.EndPoint.X / units - xdefset;
-                                arcoutput.End.Y = item1.EndPoint.Y / units - ydefset;
+                                arcoutput.CenterPoint = new XY();
+                                arcoutput.CenterPoint.X = item1.CenterPoint.X / units - xdefset;
+                                arcoutput.CenterPoint.Y = item1.CenterPoint.Y / units - ydefset;
+                                arcoutput.StartPoint = new XY();
+                                arcoutput.StartPoint.X = item1.StartPoint.X / units - xdefset;
+                                arcoutput.StartPoint.Y = item1.StartPoint.Y / units - ydefset;
+                                arcoutput.EndPoint = new XY();
+                                arcoutput.EndPoint.X = item1.EndPoint.X / units - xdefset;
+                                arcoutput.EndPoint.Y = item1.EndPoint.Y / units - ydefset;
                                 // Maps an angle in (-360, 360] into (0, 360]. For example, -90
                                 // becomes 270, 45 stays 45, and 0 becomes 360.
                                 arcoutput.StartAngle = item1.StartAngle + 360;
@@ -506,7 +506,9 @@ namespace TeklaClient.Grid
                     }
                 }
             }
-            return null;
+            // The X-direction result: the grid line itself, or for a cyclic grid the last arc
+            // RecursiveData built from it (null when none was built).
+            return _xGridResult.LastOrDefault();
         }
         /// <summary>
         /// 采集直线
