@@ -6,20 +6,6 @@ namespace TeklaClient.Grid
     internal partial class GridArc
     {
         /// <summary>
-        /// 每层编号, indexed by label level (PolarLabelNames: 0 = the radial line's label,
-        /// 1 = the ring's label).
-        /// </summary>
-        public List<string> _labels = new List<string>();
-        /// <summary>
-        /// 终点编号: the labels, level by level, of the grid lines where this arc ends.
-        /// </summary>
-        public List<string> _nextlabel = new List<string>();
-        /// <summary>
-        /// 编号列表: _labels as a list that sorts as labels do.
-        /// </summary>
-        public LabelNameList LabelNames => new LabelNameList(_labels);
-
-        /// <summary>
         /// 构造
         /// </summary>
         /// <param name="labelname">编号</param>
@@ -35,20 +21,6 @@ namespace TeklaClient.Grid
     public partial class GridLine
     {
         /// <summary>
-        /// 每层编号, indexed by label level (PolarLabelNames: 0 = the radial line's label,
-        /// 1 = the ring the segment starts on).
-        /// </summary>
-        public List<string> _labels = new List<string>();
-        /// <summary>
-        /// 终点编号: the labels, level by level, of the grid lines where this line ends.
-        /// </summary>
-        public List<string> _nextlabel = new List<string>();
-        /// <summary>
-        /// 编号列表: _labels as a list that sorts as labels do.
-        /// </summary>
-        public LabelNameList LabelNames => new LabelNameList(_labels);
-
-        /// <summary>
         /// 构造
         /// </summary>
         /// <param name="labelname">编号</param>
@@ -59,6 +31,23 @@ namespace TeklaClient.Grid
             : base(labelname, gridType, labelSide, visible)
         {
         }
+    }
+
+    public partial class GridResult
+    {
+        /// <summary>
+        /// 每层编号, indexed by label level (PolarLabelNames: 0 = the radial line's label,
+        /// 1 = the ring's label, or for a line the ring it starts on).
+        /// </summary>
+        public List<string> _labels = new List<string>();
+        /// <summary>
+        /// 终点编号: the labels, level by level, of the grid lines where this piece ends.
+        /// </summary>
+        public List<string> _nextlabel = new List<string>();
+        /// <summary>
+        /// 编号列表: _labels as a list that sorts as labels do.
+        /// </summary>
+        public LabelNameList LabelNames => new LabelNameList(_labels);
     }
 
     /// <summary>

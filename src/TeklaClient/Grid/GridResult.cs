@@ -61,7 +61,7 @@ namespace TeklaClient.Grid
     /// <summary>
     /// 网格线数据
     /// </summary>
-    public class GridResult
+    public partial class GridResult
     {
         /// <summary>
         /// 网格线类型
