@@ -57,66 +57,24 @@ namespace Tekla.Structures.Solid
         }
     }
 
-    public class FaceEnumerator
+    public class FaceEnumerator : ListEnumerator<Face>
     {
-        private readonly List<Face> faces;
-        private int index = -1;
-
-        internal FaceEnumerator(List<Face> faces)
+        internal FaceEnumerator(List<Face> faces) : base(faces)
         {
-            this.faces = faces;
-        }
-
-        public Face Current
-        {
-            get { return faces[index]; }
-        }
-
-        public bool MoveNext()
-        {
-            return ++index < faces.Count;
         }
     }
 
-    public class LoopEnumerator
+    public class LoopEnumerator : ListEnumerator<Loop>
     {
-        private readonly List<Loop> loops;
-        private int index = -1;
-
-        internal LoopEnumerator(List<Loop> loops)
+        internal LoopEnumerator(List<Loop> loops) : base(loops)
         {
-            this.loops = loops;
-        }
-
-        public Loop Current
-        {
-            get { return loops[index]; }
-        }
-
-        public bool MoveNext()
-        {
-            return ++index < loops.Count;
         }
     }
 
-    public class VertexEnumerator
+    public class VertexEnumerator : ListEnumerator<Point>
     {
-        private readonly List<Point> vertices;
-        private int index = -1;
-
-        internal VertexEnumerator(List<Point> vertices)
+        internal VertexEnumerator(List<Point> vertices) : base(vertices)
         {
-            this.vertices = vertices;
-        }
-
-        public Point Current
-        {
-            get { return vertices[index]; }
-        }
-
-        public bool MoveNext()
-        {
-            return ++index < vertices.Count;
         }
     }
 }

@@ -93,29 +93,15 @@ namespace Tekla.Structures.Model
     }
 
     /// <summary>Walks a list of model objects; usable in foreach (GetEnumerator returns itself).</summary>
-    public class ModelObjectEnumerator : IEnumerator, IEnumerable
+    public class ModelObjectEnumerator : ListEnumerator<ModelObject>, IEnumerator, IEnumerable
     {
-        private readonly List<ModelObject> objects;
-        private int index = -1;
-
-        internal ModelObjectEnumerator(List<ModelObject> objects)
+        internal ModelObjectEnumerator(List<ModelObject> objects) : base(objects)
         {
-            this.objects = objects;
-        }
-
-        public ModelObject Current
-        {
-            get { return objects[index]; }
         }
 
         object IEnumerator.Current
         {
             get { return Current; }
-        }
-
-        public bool MoveNext()
-        {
-            return ++index < objects.Count;
         }
 
         public void Reset()
@@ -125,7 +111,7 @@ namespace Tekla.Structures.Model
 
         public int GetSize()
         {
-            return objects.Count;
+            return items.Count;
         }
 
         public IEnumerator GetEnumerator()
