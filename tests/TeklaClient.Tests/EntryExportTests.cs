@@ -38,7 +38,7 @@ namespace TeklaClient.Tests
 
             var set = new RebarSetAttr();
             set.GetProperties((RebarSet)Sample.Object(400));
-            Assert.Equal(((RebarSet)Sample.Object(400)).RadiusValues.Count.ToString(), set.RadiusValues);
+            Assert.Equal("1", set.RadiusValues);
             Assert.Equal("1", set.StartNo);
         }
     }
