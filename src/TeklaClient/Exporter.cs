@@ -71,10 +71,15 @@ namespace TeklaClient
 
                         foreach (var obj in str)
                         {
-                            var exporterObj = new Exporter_Obj { entryParameter = entryParameter };
-                            exporterObj.IntiaObjHeader();
-                            exporterObj.DoObj(entryParameter);
-                            exporterObj.Export(obj, index, entryParameter, idList, colors);
+                            // Every hand-over extends the shared entryParameter.currPath and
+                            // rewrites the conversion info, so one object is handed over at a time.
+                            lock (entryParameter)
+                            {
+                                var exporterObj = new Exporter_Obj { entryParameter = entryParameter };
+                                exporterObj.IntiaObjHeader();
+                                exporterObj.DoObj(entryParameter);
+                                exporterObj.Export(obj, index, entryParameter, idList, colors);
+                            }
                         }
                         return 0;
 

@@ -53,6 +53,7 @@ namespace TeklaClient
         /// </summary>
         public static EntryParameter CreateEntryParameter(string workingFolder, Model model)
         {
+            workingFolder = Path.GetFullPath(workingFolder);
             var config = ConfigTools.ConfigTools.GetConfigModel(Path.Combine(workingFolder, "config.json")) ?? new ConfigTools.Config();
             var entryParameter = new EntryParameter
             {
@@ -82,6 +83,10 @@ namespace TeklaClient
             var exported = 0;
             foreach (var modelObject in selected)
             {
+                // Only the kinds DbExporter takes are handed on, and each assembly once.
+                if (!(modelObject is Assembly || modelObject is Part || modelObject is BoltGroup || modelObject is Reinforcement || modelObject is RebarSet)
+                    || modelObject is Assembly && !assemblies.Add((Assembly)modelObject))
+                    continue;
                 var assembly = modelObject is Part ? modelObject.GetAssembly() : null;
                 if (assembly != null && assemblies.Add(assembly) && dbExporter.GetTreeDateAndAttrs(1, assembly, null))
                     exported++;

@@ -19,8 +19,12 @@ namespace TeklaClient.Tests
         public void ExportTree_InIfcModeStoresTheTreeAndTheRenamedProperties()
         {
             var entryParameter = Sample.NewParameter();
+            // The assembly of a selected part and a grid selected as well: neither gives a second row.
+            var selected = Sample.Selected();
+            selected.Add(Sample.Object(100));
+            selected.Add(Sample.Object(500));
 
-            string file = Program.ExportTree(Sample.Selected(), entryParameter);
+            string file = Program.ExportTree(selected, entryParameter);
 
             using (var db = new SQLiteConnection(file))
             {
@@ -101,6 +105,9 @@ namespace TeklaClient.Tests
             var db = SqliteConnection.instance(file).sqlDb;
             Assert.Equal(new[] { "A.dwg", "B.dwg" }, db.Table<model_drawing>().OrderBy(d => d._id).ToList().Select(d => d.file_name).ToArray());
             Assert.Equal(new[] { "g1", "g2" }, db.Table<model_drawing_rvtid>().OrderBy(d => d.rvt_id).ToList().Select(d => d.tekla_guid).ToArray());
+            // Destroy disposes the shared connection; the next instance opens a new one.
+            dbExporter.Destroy();
+            Assert.True(SqliteConnection.instance(Path.Combine(Sample.NewFolder(), "2.sqlite")).Add(new model_drawing { _id = "d3" }));
             SqliteConnection.destroy();
         }
 

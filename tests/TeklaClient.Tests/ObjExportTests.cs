@@ -41,6 +41,27 @@ namespace TeklaClient.Tests
         }
 
         [Fact]
+        public void Export_WritesEveryOneOfMoreThanTenLooseParts()
+        {
+            // 25 loose parts make three batch tasks, which run at the same time.
+            string folder = Sample.NewFolder();
+            var parts = Enumerable.Range(1, 25).Select(i => new
+            {
+                id = i, guid = System.Guid.NewGuid().ToString(), kind = "Part", type = "Beam", name = "BEAM", @class = "3",
+                faces = new[] { new[] { new[] { new[] { i * 1000, 0, 0 }, new[] { i * 1000 + 100, 0, 0 }, new[] { i * 1000 + 100, 100, 0 }, new[] { i * 1000, 100, 0 } } } }
+            }).ToList();
+            string modelFile = Path.Combine(folder, "Loose.json");
+            File.WriteAllText(modelFile, Newtonsoft.Json.JsonConvert.SerializeObject(new { name = "Loose.db1", selected = parts.Select(p => p.id), objects = parts }));
+            System.Environment.SetEnvironmentVariable("TEKLA_MODEL", modelFile);
+
+            Sample.RunObjExport(Program.CreateEntryParameter(folder, new Tekla.Structures.Model.Model()));
+
+            var lines = Directory.GetFiles(Path.Combine(folder, "SDD_Model"), "*.obj", SearchOption.AllDirectories).SelectMany(File.ReadAllLines).ToArray();
+            var written = new HashSet<double>(Vertices(lines).Select(v => v[0]));
+            Assert.All(parts, p => Assert.Contains((double)p.id * 1000, written));
+        }
+
+        [Fact]
         public void Export_TriangulatesTheFaceWithAHoleAroundIt()
         {
             var entryParameter = Sample.NewParameter();

@@ -64,6 +64,8 @@ namespace TeklaClient.Tests
 
             Assert.Equal("完整版", Exporter_Obj.getCompileStr(0, file));
             Assert.Equal("", Exporter_Obj.getCompileStr(0, file + ".missing"));
+            File.WriteAllBytes(file, new byte[] { 0xff, 0xfe, 0x41 });
+            Assert.Equal("", Exporter_Obj.getCompileStr(0, file));
             Assert.Equal("简略版", Exporter_Obj.getCompileStr(0, Path.Combine(Path.GetDirectoryName(file), "省略版.txt")));
         }
     }

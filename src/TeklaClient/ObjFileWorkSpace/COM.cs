@@ -52,7 +52,7 @@ namespace ObjFileWorkSpace
     {
         public static string getString(byte[] bytes)
         {
-            return Encoding.UTF8.GetString(bytes);
+            return new UTF8Encoding(false, true).GetString(bytes);
         }
     }
 

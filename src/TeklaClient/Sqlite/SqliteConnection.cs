@@ -17,7 +17,8 @@ namespace TeklaClient.Sqlite
         public SQLiteConnection sqlDb { get { return mDataConection; } }
         /// <summary>
         /// One shared connection per process. Only the path given on the first call is used; later
-        /// calls with another path still get the connection to the first file until destroy() runs.
+        /// calls with another path still get the connection to the first file until destroy() runs or
+        /// the shared instance is disposed.
         /// </summary>
         private static SqliteConnection instance_;
         
@@ -101,6 +102,8 @@ namespace TeklaClient.Sqlite
         public void Dispose()
         {
             mDataConection.Dispose();
+            if (instance_ == this)
+                instance_ = null;
         }
         /// <summary>
         /// 批量添加
