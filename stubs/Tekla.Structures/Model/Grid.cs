@@ -25,6 +25,11 @@ namespace Tekla.Structures.Model
             Elevation = (double)data["elevation"];
             IsCyclic = (bool)data["isCyclic"];
             PolarSize = (double)data["polarSize"];
+            PolarAngles = (string)data["polarAngles"];
+            PolarRadii = (string)data["polarRadii"];
+            PolarAngleLabels = (string)data["polarAngleLabels"];
+            PolarRadiusLabels = (string)data["polarRadiusLabels"];
+            PolarCenter = ModelFile.ToPoint(data["polarCenter"] ?? new JArray(0, 0, 0));
             LabelAttributes = new GridLabelAttributes { Side = data["labelSide"].ToObject<LabelSide>(), Visible = true };
             PolarLabelAttributes = new GridLabelAttributes { Side = data["polarLabelSide"].ToObject<LabelSide>(), Visible = true };
             xPlane = ReadPlane(data["xPlane"]);

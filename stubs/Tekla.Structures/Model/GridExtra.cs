@@ -1,6 +1,6 @@
 // Stand-in for the host's Open API (written for this project, not the host's code).
-// The polar data of a grid, read by TeklaClient.Grid's PolarLabelNames: plain values, empty
-// until something sets them (the model file reader in Grid.cs does not read them).
+// The polar data of a grid, read by TeklaClient.Grid's PolarLabelNames: plain values, read from
+// the model file by Grid.cs (empty, and the centre at the origin, when the file leaves them out).
 using Tekla.Structures.Geometry3d;
 
 namespace Tekla.Structures.Model

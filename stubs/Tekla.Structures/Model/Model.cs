@@ -33,6 +33,9 @@
 //     Grid:        "elevation", "isCyclic", "polarSize", "labelSide", "polarLabelSide"
 //                  (LabelSide names), "xPlane"/"yPlane": {"label", "start": [x,y,z],
 //                  "end": [x,y,z], "visible"}
+//                  polar data, each optional: "polarAngles", "polarRadii", "polarAngleLabels",
+//                  "polarRadiusLabels" (strings of values separated by spaces, as in
+//                  GridExtra.cs), "polarCenter": [x,y,z]
 //   }, … ]
 // }
 using System;
