@@ -19,8 +19,7 @@ namespace TeklaClient.Grid
         public double units;
         public string outPath;
         /// <summary>
-        /// Indexes 0, 1, 8 and 9 are read, so the list needs at least ten entries. Index 8 is a
-        /// divisor in getGridLine and must be non-zero.
+        /// Indexes 1 and 9 are read, so the list needs at least ten entries.
         /// </summary>
         public List<double> locationPoint;
 
@@ -521,14 +520,12 @@ namespace TeklaClient.Grid
             GridLine grd = new GridLine(m.LabelAttributes.Label, gridType.Xline, m.LabelAttributes.Side, m.LabelAttributes.Visible);
 
             grd.StartPoint = new XY();
-            // Here the offsets divide by locationPoint[8], not by units. Example: X = 6000, units
-            // = 1000, locationPoint[0] = 2000 and locationPoint[8] = 1000 give 6 - 2 = 4.
-            grd.StartPoint.X = m.StartPoint.X / units - locationPoint[0] / locationPoint[8];
-            grd.StartPoint.Y = m.StartPoint.Y / units - locationPoint[9] / locationPoint[8];
+            grd.StartPoint.X = m.StartPoint.X;
+            grd.StartPoint.Y = m.StartPoint.Y;
 
             grd.EndPoint = new XY();
-            grd.EndPoint.X = m.EndPoint.X / units - locationPoint[0] / locationPoint[8];
-            grd.EndPoint.Y = m.EndPoint.Y / units - locationPoint[9] / locationPoint[8];
+            grd.EndPoint.X = m.EndPoint.X;
+            grd.EndPoint.Y = m.EndPoint.Y;
 
             grd.LabelName = m.LabelAttributes.Label;
             grd.LevelName = m.Name;
