@@ -197,7 +197,7 @@ namespace TeklaClient.Grid
 
             List<GridResult> _xGridResult = new List<GridResult>();
             if (_grid.IsCyclic)
-                _xGridResult.Add(_xGrid as GridArc);
+                _xGridResult.Add(_grid.PolarLabelNames().ArcOutputS.FirstOrDefault());
             else
                 _xGridResult.Add(_xGrid as GridLine);
 
@@ -505,9 +505,8 @@ namespace TeklaClient.Grid
                     }
                 }
             }
-            // The X-direction result: the grid line itself, or for a cyclic grid the last arc
-            // RecursiveData built from it (null when none was built).
-            return _xGridResult.LastOrDefault();
+            // The X-direction result: the grid line itself, or for a cyclic grid its first arc.
+            return _xGridResult.FirstOrDefault();
         }
         /// <summary>
         /// 采集直线
