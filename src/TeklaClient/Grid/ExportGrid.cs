@@ -403,7 +403,7 @@ namespace TeklaClient.Grid
                             {
                                 _tempCount--;
 
-                                GridResult temp = _yGridResult[_tempCount];
+                                GridResult temp = _yGridResult.ElementAtOrDefault(_tempCount);
 
                                 _showname = "*" + (item._nextlabel.FirstOrDefault() + "/" + _multiootput.LineOutputS[_tempCount]._nextlabel.FirstOrDefault()) + "*";
                                 if (temp is GridLine)
@@ -453,7 +453,7 @@ namespace TeklaClient.Grid
 
                                 _tempCount = _multiootput.LineOutputS.Count(c => c._labels[xCount] == _lastLabelName);
 
-                                GridResult temp = _yGridResult[_tempCount];
+                                GridResult temp = _yGridResult.ElementAtOrDefault(_tempCount);
 
                                 _tempCount--;
 
