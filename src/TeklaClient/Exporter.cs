@@ -282,28 +282,28 @@ namespace TeklaClient
         }
 
         /// <summary>
-        /// Opens in append mode, so a file that already exists keeps its old content. The SDD_Model
+        /// Overwrites a file that already exists, so a second export starts it afresh. The SDD_Model
         /// folder must exist or the constructor throws. The caller owns the returned writer and closes it.
         /// </summary>
         private StreamWriter InitiaWriter(string name, bool withMtl = true)
         {
             string fileName = Environment.ExpandEnvironmentVariables(entryParameter.RworkingFolder + @"/SDD_Model/") + name;
-            var ret = new StreamWriter(fileName, true, Encoding.ASCII);
+            var ret = new StreamWriter(fileName, false, Encoding.ASCII);
 
             // The header points to an MTL named after the file name up to its first dot.
             if(withMtl)
-                ret.WriteLine("test mtllib " + name.Split('.')[0] + ".mtl");
+                ret.WriteLine("mtllib " + name.Split('.')[0] + ".mtl");
             
             return ret;
         }
 
         /// <summary>
-        /// Writemtl names its file from RmodelName and does not expand environment variables. The
-        /// mtllib reference resolves only when that name matches the OBJ base name.
+        /// Writemtl names its file from RmodelName up to its first dot, as the OBJ header names it,
+        /// and does not expand environment variables.
         /// </summary>
         private void Writemtl()
         {
-            var strPath = entryParameter.RworkingFolder + @"/SDD_Model/" + entryParameter.RmodelName + ".mtl";
+            var strPath = entryParameter.RworkingFolder + @"/SDD_Model/" + entryParameter.RmodelName.Split('.')[0] + ".mtl";
 
             // Deleting first makes the append-mode writer produce a fresh file.
             if (File.Exists(strPath))

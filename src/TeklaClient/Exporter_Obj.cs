@@ -327,7 +327,7 @@ namespace TeklaClient
 
             foreach (Triangle tri in mesh.Triangles)
             {
-                ExportOneTriangle(tri, toGlobal);
+                ExportOneTriangle(tri, toGlobal, pFace.Normal);
             }
 
             if (faceAfterComplile >= entryParameter.maximumLimit)
@@ -347,7 +347,7 @@ namespace TeklaClient
             return quality_option;
         }
 
-        private void ExportOneTriangle(Triangle tri, Matrix matrix)
+        private void ExportOneTriangle(Triangle tri, Matrix matrix, Vector normal)
         {
             string concatLine = "f";
             if (faceAfterComplile >= entryParameter.maximumLimit)
@@ -362,7 +362,6 @@ namespace TeklaClient
                 Vertex v = tri.GetVertex(vertexIndex);
                 // Local (x, y) points are mapped back to model space with z = 0 on the face plane.
                 Vector point = new Vector(matrix.Transform(new Point(v.X, v.Y, 0)));
-                GetVnNormal(point, index_v_number);
                 KeyPoint kp = COM.ConvertTSPointToKeyPoint(new Point(point.X, point.Y, point.Z));
                 // A point already written for this face reuses its index, so the "v" line is not
                 // repeated.
@@ -377,8 +376,10 @@ namespace TeklaClient
                     // OBJ indices start at 1, so the counter is incremented before use: the first
                     // vertex written is 1.
                     vertexCount++;
-                    int vn = index_v_number * (2 / 3);
-                    dicVnIndex.Add(index_v_number, vertexCount);
+                    // The face's normal goes into the group of the vertex written here.
+                    GetVnNormal(normal, index_v_number);
+                    int vn = index_v_number * 2 / 3;
+                    dicVnIndex[index_v_number] = vertexCount;
                     if (dicVn_F.ContainsKey(index_v_number + "-" + vn))
                     {
                         dicVn_F[index_v_number + "-" + vn]++;
@@ -404,8 +405,8 @@ namespace TeklaClient
         }
 
         /// <summary>
-        /// Groups points by the index passed in; WriteOBJFile later averages each group into one
-        /// normal. A null point is ignored.
+        /// Groups normals by the vertex index passed in; WriteOBJFile later averages each group into
+        /// one normal. A null normal is ignored.
         /// </summary>
         private void GetVnNormal(Vector v, int i)
         {
@@ -434,10 +435,12 @@ namespace TeklaClient
         /// </summary>
         private void WriteOBJFile()
         {
-            // If the limit was reached, nothing is closed or written, including the
-            // conversion-info file. The writers, writer among them, are closed after the vn lines.
+            // If the limit was reached, the writers are closed and nothing more is written,
+            // including the conversion-info file. Otherwise they, writer among them, are closed
+            // after the vn lines.
             if (faceAfterComplile >= entryParameter.maximumLimit)
             {
+                writers.ForEach(wt => wt.Close());
                 return;
             }
             foreach (var kp in dicFaceToVn)
@@ -446,7 +449,7 @@ namespace TeklaClient
                 {
                     break;
                 }
-                int vn = kp.Key * (2 / 3);
+                int vn = kp.Key * 2 / 3;
                 List<Vector> l = kp.Value;
                 double x = 0;
                 double y = 0;

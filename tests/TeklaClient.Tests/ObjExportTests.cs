@@ -35,9 +35,28 @@ namespace TeklaClient.Tests
             Assert.Equal(24, vertices.Length);
             Assert.Equal(12, faces.Length);
             Assert.All(faces, f => Assert.All(f, i => Assert.InRange(i, 1, vertices.Length)));
-            Assert.Contains(lines, l => l.StartsWith("vn "));
+            // One normal for each vertex: the normal of the box face it lies on.
+            var normals = lines.Where(l => l.StartsWith("vn ")).Select(l => l.Split(' ').Skip(1).Select(t => System.Math.Abs(double.Parse(t, CultureInfo.InvariantCulture))).OrderBy(c => c).ToArray()).ToArray();
+            Assert.Equal(vertices.Length, normals.Length);
+            Assert.All(normals, n => Assert.Equal(new double[] { 0, 0, 1 }, n));
             Assert.True(File.Exists(Path.Combine(entryParameter.RworkingFolder, "SDD_Model", "Sample.mtl")));
-            Assert.Contains("test mtllib Sample.mtl", File.ReadAllText(Path.Combine(entryParameter.RworkingFolder, "SDD_Model", "Sample.obj")));
+            Assert.Equal(new[] { "mtllib Sample.mtl" }, File.ReadAllLines(Path.Combine(entryParameter.RworkingFolder, "SDD_Model", "Sample.obj")));
+        }
+
+        [Fact]
+        public void Export_AgainRewritesTheHeaderThatNamesTheMaterialFile()
+        {
+            string folder = Sample.NewFolder();
+            for (int run = 0; run < 2; run++)
+            {
+                var entryParameter = Program.CreateEntryParameter(folder, Sample.OpenModel());
+                // The model's name with its extension.
+                entryParameter.RmodelName = "Sample.db1";
+                Sample.RunObjExport(entryParameter);
+            }
+
+            Assert.Equal(new[] { "mtllib Sample.mtl" }, File.ReadAllLines(Path.Combine(folder, "SDD_Model", "Sample.obj")));
+            Assert.True(File.Exists(Path.Combine(folder, "SDD_Model", "Sample.mtl")));
         }
 
         [Fact]
@@ -87,9 +106,9 @@ namespace TeklaClient.Tests
             entryParameter.maximumLimit = 30;
             Sample.RunObjExport(entryParameter);
 
-            // The column alone has twelve triangles; the limit stops well before them.
+            // Vertex and face lines stop at the limit, once the triangle under way is written.
             var lines = File.ReadAllLines(Path.Combine(entryParameter.RworkingFolder, "SDD_Model", "assembly.obj"));
-            Assert.True(Faces(lines).Length < 12);
+            Assert.InRange(Vertices(lines).Length + Faces(lines).Length, 30, 33);
         }
 
         [Fact]
