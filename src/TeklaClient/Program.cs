@@ -80,7 +80,6 @@ namespace TeklaClient
             if (!dbExporter.InitDb(entryParameter.RmodelName, entryParameter.RworkingFolder, entryParameter.doMode, 0, entryParameter.languageType))
                 return null;
             var assemblies = new HashSet<Assembly>();
-            var exported = 0;
             foreach (var modelObject in selected)
             {
                 // Only the kinds DbExporter takes are handed on, and each assembly once.
@@ -88,13 +87,11 @@ namespace TeklaClient
                     || modelObject is Assembly && !assemblies.Add((Assembly)modelObject))
                     continue;
                 var assembly = modelObject is Part ? modelObject.GetAssembly() : null;
-                if (assembly != null && assemblies.Add(assembly) && dbExporter.GetTreeDateAndAttrs(1, assembly, null))
-                    exported++;
-                if (dbExporter.GetTreeDateAndAttrs(1, (dynamic)modelObject, assembly == null ? null : assembly.Identifier.ID.ToString()))
-                    exported++;
+                if (assembly != null && assemblies.Add(assembly))
+                    dbExporter.GetTreeDateAndAttrs(1, assembly, null);
+                dbExporter.GetTreeDateAndAttrs(1, (dynamic)modelObject, assembly == null ? null : assembly.Identifier.ID.ToString());
             }
-            // The property rows are gathered by tasks; commit once each has stored its rows.
-            SpinWait.SpinUntil(() => dbExporter.sqlpropertyList.Count >= exported, 10000);
+            // The property rows are gathered by tasks, which the property commit waits for.
             dbExporter.CommitDb_tree(0);
             dbExporter.CommitDb_tree(1);
             dbExporter.Destroy();

@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
 using SQLite;
 using TeklaClient.Attribute;
 using TeklaClient.Sqlite;
@@ -67,6 +69,25 @@ namespace TeklaClient.Tests
                 Assert.Equal("COLUMN", part["Name"]);
                 Assert.Equal("B1", Properties(db, 200)["AssemblyPos"]);
             }
+        }
+
+        [Fact]
+        public void CommitDb_tree_WaitsForThePropertiesStillBeingGathered()
+        {
+            var dbExporter = new DbExporter();
+            Assert.True(dbExporter.InitDb("work", Sample.NewFolder(), Mode.IFC, 0, 0));
+            var part = (Tekla.Structures.Model.Part)Sample.Object(103);
+            // On an exclusive scheduler the property task cannot start by itself before the commit.
+            var scheduler = new ConcurrentExclusiveSchedulerPair().ExclusiveScheduler;
+            Task.Factory.StartNew(() =>
+            {
+                dbExporter.GetTreeDateAndAttrs(1, part, null);
+                dbExporter.CommitDb_tree(1);
+            }, CancellationToken.None, TaskCreationOptions.None, scheduler).Wait();
+
+            var properties = Properties(dbExporter.mSql.sqlDb, 103);
+            dbExporter.Destroy();
+            Assert.Equal("P3", properties["AssemblyPos"]);
         }
 
         [Fact]

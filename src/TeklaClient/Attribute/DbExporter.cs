@@ -28,6 +28,8 @@ namespace TeklaClient.Attribute
 
 		//属性信息
 		public  ConcurrentDictionary<string, List<model_property>> sqlpropertyList = new ConcurrentDictionary<string, List<model_property>>();
+		//属性任务，提交前等待
+		private ConcurrentBag<Task> propertyTasks = new ConcurrentBag<Task>();
 		
 		//模型树
 		private List<model_tree> sqltreeList = new List<model_tree>();
@@ -79,9 +81,8 @@ namespace TeklaClient.Attribute
 		}
 
 		/// <summary>
-		/// Mode 0 replaces the whole tree table. Any other value deletes every property row and
-		/// reinserts all collected lists. The property tasks are never awaited here, so call this
-		/// only after they have finished.
+		/// Mode 0 replaces the whole tree table. Any other value waits for the property tasks, then
+		/// deletes every property row and reinserts all collected lists.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public bool CommitDb_tree(int workingInquire)
@@ -102,6 +103,7 @@ namespace TeklaClient.Attribute
 			else
 			{
 				//属性
+				WaitPropertyTasks();
 				DBHelp.deleteproperty(mSql.sqlDb);
 				// One outer transaction wraps all lists, which is why each InsertAll passes
 				// runInTransaction:false.
@@ -131,6 +133,7 @@ namespace TeklaClient.Attribute
 			}
 			else
 			{
+				WaitPropertyTasks();
                 foreach (var item in sqlpropertyList)
                 {
                     DBHelp.deletePropertyByModelID(mSql.sqlDb, item.Key);
@@ -144,6 +147,22 @@ namespace TeklaClient.Attribute
 
 			}
 			return true;
+		}
+
+		/// <summary>
+		/// Waits for the property tasks started so far. A task that failed stored no rows; its
+		/// error is logged.
+		/// </summary>
+		private void WaitPropertyTasks()
+		{
+			try
+			{
+				Task.WaitAll(propertyTasks.ToArray());
+			}
+			catch (AggregateException ex)
+			{
+				LogHelper.Error("属性任务失败", ex);
+			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -213,6 +232,7 @@ namespace TeklaClient.Attribute
 							  sqlpropertyList[eltAttr.Id] = attrSql;
 						  return (eltAttr.Id);
 					  }, tree.Id);
+					propertyTasks.Add(task);
 					task.ContinueWith(t =>
 					{
 					});
@@ -273,10 +293,9 @@ namespace TeklaClient.Attribute
 							 var eltNameItem = ListAttrs.FirstOrDefault(p => p.Name == "Name");
 							 if (eltNameItem != null)
 								 eltNameItem.Name = languageType == 0 ? "PartType" : "PartTypeCn";
-							 //GUID
-							 ListAttrs.Add(new ElementAttributeItem("model_guid", part.Identifier.GUID.ToString(), "ExportDetailSet"));
-
 						 }
+						 //GUID
+						 ListAttrs.Add(new ElementAttributeItem("model_guid", part.Identifier.GUID.ToString(), "ExportDetailSet"));
 						 var eltAttr = new ElementAttribute()
 						 {
 							 Id = (string)state,
@@ -288,6 +307,7 @@ namespace TeklaClient.Attribute
 						 return (eltAttr.Id);
 					 }, tree.Id);
 
+					propertyTasks.Add(task);
 					task.ContinueWith(t =>
 					{
 					});
@@ -389,6 +409,7 @@ namespace TeklaClient.Attribute
 							sqlpropertyList[eltAttr.Id] = attrSql;
 						return (eltAttr.Id);
 					}, tree.Id);
+					propertyTasks.Add(task);
 					task.ContinueWith(t =>
 					{
 					});
@@ -449,6 +470,7 @@ namespace TeklaClient.Attribute
 							sqlpropertyList[eltAttr.Id] = attrSql;
 						return (eltAttr.Id);
 					}, tree.Id);
+					propertyTasks.Add(task);
 					task.ContinueWith(t =>
 					{
 					});
@@ -499,6 +521,7 @@ namespace TeklaClient.Attribute
 						 sqlpropertyList[eltAttr.Id] = attrSql;
 					 return (eltAttr.Id);
 				 }, tree.Id);
+					propertyTasks.Add(task);
 					task.ContinueWith(t =>
 					{
 					});
@@ -747,8 +770,12 @@ namespace TeklaClient.Attribute
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool InitDrawing()
         {
-            // Later commits write to the drawing database opened here.
-            mSql = SqliteConnection.GetDrawingDb();
+            // Later commits write to the drawing database opened here; a connection opened before
+            // by InitDb is disposed.
+            var drawingDb = SqliteConnection.GetDrawingDb();
+            if (mSql != null && mSql != drawingDb)
+                mSql.Dispose();
+            mSql = drawingDb;
             return true;
 
         }
