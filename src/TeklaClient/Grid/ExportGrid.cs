@@ -551,7 +551,7 @@ namespace TeklaClient.Grid
             double xypow = strdx * endx + strdy * endy;
 
             double temp = xypow / (strddis * enddis);
-            temp = temp == 1 ? 0 : temp;
+            temp = temp > 1 ? 1 : temp;
 
             double gamma = Math.Acos(temp) * 180.0 / Math.PI;
 
