@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text;
 using TeklaClient.Geo;
 using TriangleNet.Geometry;
 using TriangleNet.Meshing;
@@ -793,7 +794,7 @@ namespace TeklaClient
                 {
                     return "简略版";
                 }
-                return UTF8.getString(File.ReadAllBytes(url));
+                return new UTF8Encoding(false, true).GetString(File.ReadAllBytes(url));
             }
             catch (Exception ex)
             {

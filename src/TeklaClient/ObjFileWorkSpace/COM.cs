@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.IO;
-using System.Text;
 using Tekla.Structures.Geometry3d;
 using Tekla.Structures.Model;
 using TeklaClient;
@@ -45,14 +44,6 @@ namespace ObjFileWorkSpace
         public static KeyPoint ConvertTSPointToKeyPoint(Point point)
         {
             return new KeyPoint(point.X.Round(2), point.Y.Round(2), point.Z.Round(2));
-        }
-    }
-
-    public static class UTF8
-    {
-        public static string getString(byte[] bytes)
-        {
-            return new UTF8Encoding(false, true).GetString(bytes);
         }
     }
 
