@@ -71,10 +71,10 @@ namespace TeklaClient
         /// <param name="pModelObject"></param>
         /// <param name="i">对应前端颜色</param>
         /// <param name="pEntryParameter"></param>
-        public void Export(ModelObject pModelObject, int i /* 对应前端颜色 */, EntryParameter pEntryParameter, ConcurrentDictionary<string, string> ids, ConcurrentDictionary<string, string> idLists)
+        public void Export(ModelObject pModelObject, int i /* 对应前端颜色 */, EntryParameter pEntryParameter, ConcurrentDictionary<string, string> ids, ConcurrentDictionary<string, string> colorList)
         {
             //准备颜色文件
-            colors = idLists;
+            colors = colorList;
             //数据赋值
             this.entryParameter = pEntryParameter;
             // This mutates the caller's currPath, so each call to Export appends another
@@ -134,7 +134,7 @@ namespace TeklaClient
             if (isError)
                 return;
             if (pModelObject.MainPart != null)
-                this.ExportOneModelObject((ModelObject)pModelObject.MainPart, id);
+                this.ExportOneModelObject(pModelObject.MainPart, id);
         }
 
         private void ExportOneModelObject(ModelObject pModelObject, string id)
@@ -362,8 +362,7 @@ namespace TeklaClient
             {
                 Vertex v = tri.GetVertex(vertexIndex);
                 // Local (x, y) points are mapped back to model space with z = 0 on the face plane.
-                Vector point = new Vector(matrix.Transform(new Point(v.X, v.Y, 0)));
-                KeyPoint kp = COM.ConvertTSPointToKeyPoint(new Point(point.X, point.Y, point.Z));
+                KeyPoint kp = COM.ConvertTSPointToKeyPoint(matrix.Transform(new Point(v.X, v.Y, 0)));
                 // A point already written for this face reuses its index, so the "v" line is not
                 // repeated.
                 if (m_mapKeyPoint2Index.ContainsKey(kp))
@@ -515,13 +514,13 @@ namespace TeklaClient
         /// <summary>
         ///  初始化文件夹 用于写入三角面
         /// </summary>
-        private void Initia(string floader)
+        private void Initia(string folder)
         {
             ObjEntry.CreateObject(entryParameter.baseinfo, entryParameter.currPath);
-            COM.CreatePath(floader);
-            if (Directory.Exists(floader))
+            COM.CreatePath(folder);
+            if (Directory.Exists(folder))
             {
-                List<string> listStrings = Directory.GetFiles(floader).ToList();
+                List<string> listStrings = Directory.GetFiles(folder).ToList();
                 listStrings.ForEach(DeleteFile);
             }
         }
@@ -613,7 +612,7 @@ namespace TeklaClient
 
         public void IntiaObjHeader()
         {
-            StreamWriter w = InitiaWriter(entryParameter.currPath + ".obj", false);
+            InitiaWriter(entryParameter.currPath + ".obj", false);
             // Material headers and the 40 pre-created files are written only for performent 1 or
             // 3.
             if (entryParameter.performent == 3 || entryParameter.performent == 1)
@@ -669,14 +668,14 @@ namespace TeklaClient
         /// <summary>
         /// Must run before Export, since it picks the writer that triangles are written to.
         /// </summary>
-        public void DoObj(EntryParameter performent)
+        public void DoObj(EntryParameter pEntryParameter)
         {
             //处理分段导出
-            StreamWriter w = InitiaWriter(entryParameter.currPath + ".obj", false);
+            InitiaWriter(entryParameter.currPath + ".obj", false);
             // Guarantees writers is non-empty before it is indexed below.
             if (writers.Count == 0)
                 InitiaWriter(entryParameter.currPath + ".obj");
-            if (objEntry.dicData.Count == 1 && performent.performent == 1)
+            if (objEntry.dicData.Count == 1 && pEntryParameter.performent == 1)
                 dicVnIndex.Add(0, 0);
             // Uses the middle writer: with 40 writers this is index 20, with 3 it is index 1.
             writer = writers[writers.Count / 2];
