@@ -35,18 +35,18 @@ namespace TeklaClient
 
             if (Init())
             {
-                var mo = new Model();
+                var model = new Model();
                 //all objects, to selected objects
                 var topAsses = new HashSet<ModelObject>();
                 var bookMarkers = new HashSet<ModelObject>();
                 // Both sets are filled here. bookMarkers receives the selected parts, or every
                 // bolt in the model when no part is selected.
-                GetSelectTopAsses(mo, ref topAsses, ref bookMarkers);
+                GetSelectTopAsses(model, ref topAsses, ref bookMarkers);
 
                 // Keys start at 1 so they line up with the 1-based batch starts in the loop below.
                 var indexer = 1;
                 var objIndexList = new System.Collections.Concurrent.ConcurrentDictionary<int, ModelObject>();
-                foreach (var @as in topAsses) objIndexList.TryAdd(indexer++, @as);
+                foreach (var topAssembly in topAsses) objIndexList.TryAdd(indexer++, topAssembly);
 
                 // Number of top assemblies handed to each task.
                 var objExportRate = 10;
@@ -65,11 +65,11 @@ namespace TeklaClient
                     {
                         // The last batch takes whatever remains. With index 21 and count 25 it
                         // skips 20 and yields the final 5.
-                        var str = (index + objExportRate > count) ?
+                        var batch = (index + objExportRate > count) ?
                             objIndexList.Skip(index - 1).Select(t => t.Value) :
                             objIndexList.Skip(index - 1).Take(objExportRate).Select(t => t.Value);
 
-                        foreach (var obj in str)
+                        foreach (var obj in batch)
                         {
                             // Every hand-over extends the shared entryParameter.currPath and
                             // rewrites the conversion info, so one object is handed over at a time.
@@ -90,7 +90,7 @@ namespace TeklaClient
 
                 // The OBJ file is named after the model name up to its first dot. These writes run
                 // while the batch tasks may still be executing.
-                InitiaWriter(mo.GetInfo().ModelName.Split('.')[0] + ".obj").Close();
+                InitiaWriter(model.GetInfo().ModelName.Split('.')[0] + ".obj").Close();
                 Writemtl();
 
                 // WhenAll over an empty array completes at once, so the message is still raised
@@ -113,10 +113,8 @@ namespace TeklaClient
 
 
                 // Round-tripping through ASCII turns every non-ASCII character into '?'.
-                var content2 = Encoding.ASCII.GetBytes(content);
-
                 using (var faceWriter = InitiaWriter("face.obj"))
-                    faceWriter.Write(Encoding.UTF8.GetString(content2));
+                    faceWriter.Write(Encoding.UTF8.GetString(Encoding.ASCII.GetBytes(content)));
             }
 
             return true;
