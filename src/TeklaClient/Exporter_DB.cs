@@ -29,9 +29,9 @@ namespace TeklaClient
         /// <summary>
         /// pEntryParameter 主要提供ID与路径
         /// </summary>
-        /// <param name="modelObjectEnumerator">所有零件列表</param>
+        /// <param name="modelObjects">所有零件列表</param>
         /// <param name="pEntryParameter">入口参数</param>
-        public void Export(HashSet<ModelObject> modelObjectEnumerator, EntryParameter pEntryParameter)
+        public void Export(HashSet<ModelObject> modelObjects, EntryParameter pEntryParameter)
         {
             // All parts are added in a first pass and bolts and rebar in a second pass, so
             // aEntryItem always lists every part before any bolt or bar.
@@ -40,14 +40,14 @@ namespace TeklaClient
                 idList = pEntryParameter.tractionPart.IdList;
                 entryParameter = pEntryParameter;
                 //零件
-                foreach (ModelObject modelObject in modelObjectEnumerator)
+                foreach (ModelObject modelObject in modelObjects)
                 {
                     if (modelObject is Part)
                         this.ExportOnePart((Part)modelObject, entryParameter.tractionPart.GetSerialNumber(modelObject));
                 }
 
                 //螺栓与钢筋
-                foreach (ModelObject modelObject in modelObjectEnumerator)//循环部件
+                foreach (ModelObject modelObject in modelObjects)//循环部件
                 {
                     // Top-level bolts and rebar pass logWeld true, so unlike parts they do not
                     // increase exportNum.
@@ -133,7 +133,7 @@ namespace TeklaClient
                 this.ExportOneModelObject(modelObject, id);
             }
             if (pModelObject.MainPart != null)
-                this.ExportOneModelObject((ModelObject)pModelObject.MainPart, id);
+                this.ExportOneModelObject(pModelObject.MainPart, id);
         }
 
         private void ExportOneModelObject(ModelObject pModelObject, string id)
@@ -166,7 +166,7 @@ namespace TeklaClient
             // Class "6" parts are typed 3 and all other parts 1. Exporter_Obj skips the same class
             // when meshing.
             if (part.Class == "6")
-                tmpItemType = (short)3;
+                tmpItemType = 3;
             //获取部件属性
             EntryItem entryItem = this.dbExporter.ExportAttributeOnePart(part);
             //新增部件属性
@@ -205,12 +205,12 @@ namespace TeklaClient
             if (reinforcement == null)
                 return;
             // Reinforcement entries are type 11, bolt groups 31, and parts 1 or 3.
-            int tmpItemType = 11;
+            short tmpItemType = 11;
             EntryItem entryItem = this.dbExporter.ExportAttributeOneReinforcement(reinforcement);
             //GUID
             entryItem.guid_name = reinforcement.Identifier.GUID.ToString();
             //部件类型
-            entryItem.type = (short)tmpItemType;
+            entryItem.type = tmpItemType;
             this.entryParameter.aEntryItem.Add(entryItem);
             ExportTasks.setIdList(idList, reinforcement.Identifier.ID.ToString(), pID);//添加模型ID存储
             //统计数目
@@ -231,7 +231,7 @@ namespace TeklaClient
                 return;
             //钢筋属性 GUID
             reinforcementEnumerator.MoveNext();
-            string tmp = reinforcementEnumerator.Current.Identifier.GUID.ToString();
+            string firstBarGuid = reinforcementEnumerator.Current.Identifier.GUID.ToString();
             reinforcementEnumerator.Reset();
             foreach (Reinforcement reinforcement in reinforcementEnumerator)
             {
@@ -239,7 +239,7 @@ namespace TeklaClient
                 // This relies on ExportReinforcement appending exactly one entry. Every bar in the
                 // set is then renamed to the first bar's GUID, so the whole set shares one
                 // guid_name.
-                this.entryParameter.aEntryItem[this.entryParameter.aEntryItem.Count - 1].guid_name = tmp;
+                this.entryParameter.aEntryItem[this.entryParameter.aEntryItem.Count - 1].guid_name = firstBarGuid;
             }
         }
     }
