@@ -40,7 +40,7 @@ namespace TeklaClient.Attribute
 		public ConcurrentDictionary<string, string> sqlpropertyListDic = new ConcurrentDictionary<string, string>();
 
 		//模型对象id_序号
-		private int le = 0;
+		private int treeRowId = 0;
 		public Mode doMode = Mode.IFC;
 		//语言类型：0 -> 英文，1 -> 中文
 		public int languageType = 0;
@@ -285,9 +285,9 @@ namespace TeklaClient.Attribute
 
 							 // The order matters: every rename changes what the later lookups by
 							 // name can find. In English no "Name" is left for the last one.
-							 var eltPartPosItem = ListAttrs.Find(p => p.Name == (languageType == 0 ? "Name" : "PartType"));
-							 if (eltPartPosItem != null)
-								 eltPartPosItem.Name = languageType == 0 ? "PartClass" : "PartType";
+							 var eltClassItem = ListAttrs.Find(p => p.Name == (languageType == 0 ? "Name" : "PartType"));
+							 if (eltClassItem != null)
+								 eltClassItem.Name = languageType == 0 ? "PartClass" : "PartType";
 
 							 //4->构件类型英文名称  8 -> 构件类型英文名称
 							 var eltNameItem = ListAttrs.FirstOrDefault(p => p.Name == "Name");
@@ -502,14 +502,13 @@ namespace TeklaClient.Attribute
 				 {
 					 var ListAttrs = new List<ElementAttributeItem>();
 
-					 RebarSet reSet = rebarSet;
 					 // Both designed counts are read from the set before its user properties are
 					 // added.
-					 ListAttrs.Add(new ElementAttributeItem("DesignedRebarGroupCount", (reSet.GetDesignedRebarGroupAmount()).ToString(), "BaseQuantity"));
-					 ListAttrs.Add(new ElementAttributeItem("DesignedRebarCount", (reSet.GetDesignedRebarAmount()).ToString(), "BaseQuantity"));
+					 ListAttrs.Add(new ElementAttributeItem("DesignedRebarGroupCount", rebarSet.GetDesignedRebarGroupAmount().ToString(), "BaseQuantity"));
+					 ListAttrs.Add(new ElementAttributeItem("DesignedRebarCount", rebarSet.GetDesignedRebarAmount().ToString(), "BaseQuantity"));
 
 					 GetAttr(rebarSet, ListAttrs);
-					 ListAttrs.Add(new ElementAttributeItem("model_guid", reSet.Identifier.ID.ToString(), "ExportDetailSet"));
+					 ListAttrs.Add(new ElementAttributeItem("model_guid", rebarSet.Identifier.ID.ToString(), "ExportDetailSet"));
 
 					 var eltAttr = new ElementAttribute()
 					 {
@@ -587,7 +586,7 @@ namespace TeklaClient.Attribute
 					model.filename = "";
 					// Interlocked gives each tree row a unique id in sequence 1, 2, 3 across the
 					// exporter's lifetime.
-					model.id = Interlocked.Increment(ref le);
+					model.id = Interlocked.Increment(ref treeRowId);
 				}
                 sqltreeList.Add(model);
 				return true;
@@ -600,7 +599,8 @@ namespace TeklaClient.Attribute
 		}
 		/// <summary>
 		/// Makes one row per attribute and skips null or whitespace values. The set name becomes
-		/// property_class and ModelHelper.mc becomes the project. On an exception it returns null.
+		/// property_class and ModelHelper.project becomes modelobject_proj. On an exception it returns
+		/// null.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private List<model_property> GetAttrsSql(ElementAttribute elementAttribute)
@@ -619,7 +619,7 @@ namespace TeklaClient.Attribute
 						model.modelobject_guid = elementAttribute.Id;
 						model.property_diyname = item.Name;
 						model.property_value = item.DisplayValue;
-						model.modelobject_proj = ModelHelper.mc;
+						model.modelobject_proj = ModelHelper.project;
 						list.Add(model);
 					}
 				}

@@ -13,7 +13,7 @@ namespace TeklaClient.Attribute
     class ModelHelper
     {
         //工程
-        public static string mc;
+        public static string project;
 
         /// <summary>
         /// Maps a tree node to a row. The optional objName goes to modelobject_diyname rather than
@@ -35,14 +35,14 @@ namespace TeklaClient.Attribute
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static List<model_property> convert_property(ElementAttribute m, string objName = "")
         {
-            // Always a single-row list. mc is static, so every exporter writes the same project
+            // Always a single-row list. project is static, so every exporter writes the same project
             // value.
             return new List<model_property>
             {
                 new model_property
                 {
                     modelobject_guid = m.Id,
-                    modelobject_proj = mc,
+                    modelobject_proj = project,
                     property_class= objName,
                 }
             };
