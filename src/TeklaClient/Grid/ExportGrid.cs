@@ -35,8 +35,8 @@ namespace TeklaClient.Grid
             List<GridLevelOutput> _gridLevelOutput = new List<GridLevelOutput>();
             // Offsets subtracted from every exported X and Y. Example: locationPoint[1] = 3000 and
             // units = 1000 give 3, so a point at X = 6000 exports as 3.
-            double xdefset = locationPoint[1] / units;
-            double ydefset = locationPoint[9] / units;
+            double xOffset = locationPoint[1] / units;
+            double yOffset = locationPoint[9] / units;
             foreach (var item in pLevelObjects)
             {
                 #region 对每个层级采集
@@ -69,14 +69,14 @@ namespace TeklaClient.Grid
                                 // offsets.
                                 arcoutput.Radius = item1.Radius / units;
                                 arcoutput.CenterPoint = new XY();
-                                arcoutput.CenterPoint.X = item1.CenterPoint.X / units - xdefset;
-                                arcoutput.CenterPoint.Y = item1.CenterPoint.Y / units - ydefset;
+                                arcoutput.CenterPoint.X = item1.CenterPoint.X / units - xOffset;
+                                arcoutput.CenterPoint.Y = item1.CenterPoint.Y / units - yOffset;
                                 arcoutput.StartPoint = new XY();
-                                arcoutput.StartPoint.X = item1.StartPoint.X / units - xdefset;
-                                arcoutput.StartPoint.Y = item1.StartPoint.Y / units - ydefset;
+                                arcoutput.StartPoint.X = item1.StartPoint.X / units - xOffset;
+                                arcoutput.StartPoint.Y = item1.StartPoint.Y / units - yOffset;
                                 arcoutput.EndPoint = new XY();
-                                arcoutput.EndPoint.X = item1.EndPoint.X / units - xdefset;
-                                arcoutput.EndPoint.Y = item1.EndPoint.Y / units - ydefset;
+                                arcoutput.EndPoint.X = item1.EndPoint.X / units - xOffset;
+                                arcoutput.EndPoint.Y = item1.EndPoint.Y / units - yOffset;
                                 // Maps an angle in (-360, 360] into (0, 360]. For example, -90
                                 // becomes 270, 45 stays 45, and 0 becomes 360.
                                 arcoutput.StartAngle = item1.StartAngle + 360;
@@ -102,11 +102,11 @@ namespace TeklaClient.Grid
                             gridlineoutput.LabelName = _line.LabelName;
                             gridlineoutput.LabelSide = _line.LabelSide;
                             gridlineoutput.StartPoint = new XY();
-                            gridlineoutput.StartPoint.X = _line.StartPoint.X / units - xdefset;
-                            gridlineoutput.StartPoint.Y = _line.StartPoint.Y / units - ydefset;
+                            gridlineoutput.StartPoint.X = _line.StartPoint.X / units - xOffset;
+                            gridlineoutput.StartPoint.Y = _line.StartPoint.Y / units - yOffset;
                             gridlineoutput.EndPoint = new XY();
-                            gridlineoutput.EndPoint.X = _line.EndPoint.X / units - xdefset;
-                            gridlineoutput.EndPoint.Y = _line.EndPoint.Y / units - ydefset;
+                            gridlineoutput.EndPoint.X = _line.EndPoint.X / units - xOffset;
+                            gridlineoutput.EndPoint.Y = _line.EndPoint.Y / units - yOffset;
                             _gridoutput.Line = new List<GridLineOutput>();
                             _gridoutput.Line.Add(gridlineoutput);
                             _glo.GridOutput = _gridoutput;
@@ -211,12 +211,12 @@ namespace TeklaClient.Grid
             else
                 _yGridResult.Add(_yGrid as GridLine);
 
-            MultiGridLines _multiootput = null;
+            MultiGridLines _multiOutput = null;
 
-            // _multiootput stays null when PolarSize is zero. The cyclic blocks below dereference
+            // _multiOutput stays null when PolarSize is zero. The cyclic blocks below dereference
             // it, so a cyclic grid needs PolarSize above zero.
             if (_grid.PolarSize > 0)
-                _multiootput = _grid.PolarLabelNames();
+                _multiOutput = _grid.PolarLabelNames();
 
 
             #region 处理Arc数据  径线90 纬线0
@@ -224,17 +224,17 @@ namespace TeklaClient.Grid
             {
                 GridArc _arc = null;
                 #region 纬线数据更新到径向
-                if (_multiootput.LabelCounts.Count > 1)
+                if (_multiOutput.LabelCounts.Count > 1)
                 {
                     _arc = _xGridResult.LastOrDefault() as GridArc;
                     var _tempresult = _arc;
                     // Steps per label are ceil(360 / LabelCounts[0]), or 1 when that quotient is
                     // not positive. With 8 labels this is 45, so the loop below adds 8 * 45 - 1 =
                     // 359 arcs.
-                    int _xLength = ((double)360 / _multiootput.LabelCounts[0]) <= 0 ? 1 : (int)Math.Ceiling((double)360 / _multiootput.LabelCounts[0]);
-                    for (int xIndex = 1; xIndex < _multiootput.LabelCounts.FirstOrDefault() * _xLength; xIndex++)
+                    int _xLength = ((double)360 / _multiOutput.LabelCounts[0]) <= 0 ? 1 : (int)Math.Ceiling((double)360 / _multiOutput.LabelCounts[0]);
+                    for (int xIndex = 1; xIndex < _multiOutput.LabelCounts.FirstOrDefault() * _xLength; xIndex++)
                     {
-                        var _tempresult1 = _tempresult as GridResult;
+                        GridResult _tempresult1 = _tempresult;
                         // Each call works from the previous result through the ref argument. The
                         // chain advances only when a non-null result comes back.
                         _xGridResult.Add(RecursiveData(_grid, ref _tempresult1, 1, _arc, true));
@@ -244,13 +244,13 @@ namespace TeklaClient.Grid
 
                 // From label level 2 on, the start label is the last one of the line outputs, and
                 // AllocationLabelName advances it once per level.
-                if (_multiootput.LabelCounts.Count > 2)
+                if (_multiOutput.LabelCounts.Count > 2)
                 {
-                    var _templabel = _multiootput.LineOutputS.LastOrDefault().LabelNames;
+                    var _templabel = _multiOutput.LineOutputS.LastOrDefault().LabelNames;
                     var _tempresult = _arc;
-                    for (int xIndex = 2; xIndex < _multiootput.LabelCounts.Count; xIndex++)
+                    for (int xIndex = 2; xIndex < _multiOutput.LabelCounts.Count; xIndex++)
                     {
-                        var _tempresult1 = _tempresult as GridResult;
+                        GridResult _tempresult1 = _tempresult;
                         _xGridResult.Add(RecursiveData(_grid, ref _tempresult1, xIndex, _templabel.LastOrDefault(), true));
                         _templabel = AllocationLabelName(_templabel);
                         if (_tempresult1 != null) _tempresult = (GridArc)_tempresult1;
@@ -266,13 +266,13 @@ namespace TeklaClient.Grid
             {
                 GridArc _arc = null;
                 #region 径向数据更新到纬线
-                if (_multiootput.LabelCounts.Count > 1)
+                if (_multiOutput.LabelCounts.Count > 1)
                 {
                     _arc = _yGridResult.LastOrDefault() as GridArc;
                     var _tempresult2 = _arc;
-                    for (int xIndex = 1; xIndex < _multiootput.LabelCounts.Count; xIndex++)
+                    for (int xIndex = 1; xIndex < _multiOutput.LabelCounts.Count; xIndex++)
                     {
-                        var _tempresult1 = _tempresult2 as GridResult;
+                        GridResult _tempresult1 = _tempresult2;
                         _yGridResult.Add(RecursiveData(_grid, ref _tempresult1, xIndex, _arc, false));
                         if (_tempresult1 != null) _tempresult2 = (GridArc)_tempresult1;
                     }
@@ -281,44 +281,44 @@ namespace TeklaClient.Grid
             }
             #endregion
 
-            if (_multiootput != null)
+            if (_multiOutput != null)
             {
                 // Grids that yield both straight and arc label outputs are not exported.
-                if (_multiootput.LineOutputS.Count > 0 && _multiootput.ArcOutputS.Count > 0) return null;
+                if (_multiOutput.LineOutputS.Count > 0 && _multiOutput.ArcOutputS.Count > 0) return null;
 
                 // 编号倒序
-                _multiootput.LineOutputS = _multiootput.LineOutputS.OrderByDescending(c => c.LabelNames).ToList();
+                _multiOutput.LineOutputS = _multiOutput.LineOutputS.OrderByDescending(c => c.LabelNames).ToList();
                 // The labelling loops below walk these lists in this descending order and pair
                 // them with results by index.
-                _multiootput.ArcOutputS = _multiootput.ArcOutputS.OrderByDescending(c => c.LabelNames).ToList();
+                _multiOutput.ArcOutputS = _multiOutput.ArcOutputS.OrderByDescending(c => c.LabelNames).ToList();
 
                 //径向标号
-                for (int xCount = 0; xCount < _multiootput.LabelCounts.Count; xCount++)
+                for (int xCount = 0; xCount < _multiOutput.LabelCounts.Count; xCount++)
                 {
-                    if (_multiootput.ArcOutputS.Count > 0 && _grid.IsCyclic)
+                    if (_multiOutput.ArcOutputS.Count > 0 && _grid.IsCyclic)
                     {
                         GridArc _arcnew = (GridArc)_xGridResult.FirstOrDefault();
 
-                        string _showname = _showname = "*" + _multiootput.ArcOutputS.FirstOrDefault()._nextlabel.FirstOrDefault() + "*";
+                        string _showname = "*" + _multiOutput.ArcOutputS.FirstOrDefault()._nextlabel.FirstOrDefault() + "*";
                         
-                        string _lastLabelName = _multiootput.ArcOutputS.LastOrDefault()._labels[xCount];
+                        string _lastLabelName = _multiOutput.ArcOutputS.LastOrDefault()._labels[xCount];
 
                         // _tempCount is the size of the current run of equal labels at level
                         // xCount. It counts down and serves as the index into _xGridResult for
                         // each arc in the run.
-                        int _tempCount = _multiootput.ArcOutputS.Count(c => c._labels[xCount] == _lastLabelName);
-                        double jarcAngle = 360 / _multiootput.LabelCounts.Last();
+                        int _tempCount = _multiOutput.ArcOutputS.Count(c => c._labels[xCount] == _lastLabelName);
+                        double jarcAngle = 360 / _multiOutput.LabelCounts.Last();
                         if (_grid.PolarSize > 0)
                         {
-                            JArcInfo temp = GetJArccInfo(_arcnew.StartAngle, _arcnew.EndAngle, _arcnew.Radius, _grid.PolarSize);
+                            JArcInfo temp = GetJArcInfo(_arcnew.StartAngle, _arcnew.EndAngle, _arcnew.Radius, _grid.PolarSize);
                             jarcAngle = 360 / temp.JNumber;
                         }
-                        double _xLength = ((double)360 / _multiootput.LabelCounts[0]) <= 0 ? 1 : (int)Math.Ceiling((double)360 / _multiootput.LabelCounts[0]);
-                        foreach (var item in _multiootput.ArcOutputS)
+                        double _xLength = ((double)360 / _multiOutput.LabelCounts[0]) <= 0 ? 1 : (int)Math.Ceiling((double)360 / _multiOutput.LabelCounts[0]);
+                        foreach (var item in _multiOutput.ArcOutputS)
                         {
                             // Every arc needs one label per level; otherwise the whole grid
                             // returns null.
-                            if (item._labels.Count != _multiootput.LabelCounts.Count) return null;
+                            if (item._labels.Count != _multiOutput.LabelCounts.Count) return null;
 
                             if (_lastLabelName == item._labels[xCount])
                             {
@@ -340,12 +340,12 @@ namespace TeklaClient.Grid
                                     item.EndPoint = temp.StartPoint;
                                     item.StartAngle = temp.StartAngle + 360 - jarcAngle;
                                     if (item.StartAngle > 360) item.StartAngle -= 360;
-                                    _showname = "*" + (item._nextlabel.FirstOrDefault() + "/" + _multiootput.ArcOutputS[_tempCount]._nextlabel.FirstOrDefault()) + "*";
+                                    _showname = "*" + (item._nextlabel.FirstOrDefault() + "/" + _multiOutput.ArcOutputS[_tempCount]._nextlabel.FirstOrDefault()) + "*";
                                 }
                                 else
                                 {
                                     item.EndPoint = temp.StartPoint;
-                                    _showname = "*" + (item._nextlabel.FirstOrDefault() + "/" + _multiootput.ArcOutputS[_tempCount]._nextlabel.FirstOrDefault()) + "*";
+                                    _showname = "*" + (item._nextlabel.FirstOrDefault() + "/" + _multiOutput.ArcOutputS[_tempCount]._nextlabel.FirstOrDefault()) + "*";
                                 }
                                 item.LabelName = _showname;
                                 // The label side is the polar label side moved two steps down in
@@ -359,7 +359,7 @@ namespace TeklaClient.Grid
                                 // below.
                                 _lastLabelName = item._labels[xCount];
 
-                                _tempCount = _multiootput.ArcOutputS.Count(c => c._labels[xCount] == _lastLabelName);
+                                _tempCount = _multiOutput.ArcOutputS.Count(c => c._labels[xCount] == _lastLabelName);
 
                                 GridArc temp = (GridArc)_xGridResult[_tempCount];
 
@@ -370,10 +370,10 @@ namespace TeklaClient.Grid
                                 item.EndPoint = temp.EndPoint;
                                 if (xCount == 0 || xCount % _xLength > 0)
                                 {
-                                    _showname = "*" + (item._nextlabel.FirstOrDefault() + "/" + _multiootput.ArcOutputS[_tempCount]._nextlabel.FirstOrDefault()) + "*";
+                                    _showname = "*" + (item._nextlabel.FirstOrDefault() + "/" + _multiOutput.ArcOutputS[_tempCount]._nextlabel.FirstOrDefault()) + "*";
                                 }
                                 else
-                                    _showname = "*" + (item._nextlabel.FirstOrDefault() + "/" + _multiootput.ArcOutputS[_tempCount]._nextlabel.FirstOrDefault()) + "*";
+                                    _showname = "*" + (item._nextlabel.FirstOrDefault() + "/" + _multiOutput.ArcOutputS[_tempCount]._nextlabel.FirstOrDefault()) + "*";
                                 item.LabelName = _showname;
                                 item.LabelSide = LabelSideChange.int2Side(LabelSideChange.side2Int(_grid.PolarLabelAttributes.Side) - 2);
                             }
@@ -383,21 +383,21 @@ namespace TeklaClient.Grid
                 }
                 //纬向标号
 
-                for (int xCount = 0; xCount < _multiootput.LabelCounts.Count; xCount++)
+                for (int xCount = 0; xCount < _multiOutput.LabelCounts.Count; xCount++)
                 {
 
-                    if (_multiootput.LineOutputS.Count > 0)
+                    if (_multiOutput.LineOutputS.Count > 0)
                     {
-                        string _showname = _showname = "*" + _multiootput.LineOutputS.FirstOrDefault()._nextlabel.FirstOrDefault() + "*";
+                        string _showname = "*" + _multiOutput.LineOutputS.FirstOrDefault()._nextlabel.FirstOrDefault() + "*";
 
-                        string _lastLabelName = _multiootput.LineOutputS.LastOrDefault()._labels[xCount];
+                        string _lastLabelName = _multiOutput.LineOutputS.LastOrDefault()._labels[xCount];
 
-                        int _tempCount = _multiootput.LineOutputS.Count(c => c._labels[xCount] == _lastLabelName);
+                        int _tempCount = _multiOutput.LineOutputS.Count(c => c._labels[xCount] == _lastLabelName);
 
                         // Reads LabelCounts[1], so line outputs need at least two label levels.
-                        int _yLength = _multiootput.LabelCounts[1];
+                        int _yLength = _multiOutput.LabelCounts[1];
 
-                        foreach (var item in _multiootput.LineOutputS)
+                        foreach (var item in _multiOutput.LineOutputS)
                         {
                             if (_lastLabelName == item._labels[xCount])
                             {
@@ -405,7 +405,7 @@ namespace TeklaClient.Grid
 
                                 GridResult temp = _yGridResult.ElementAtOrDefault(_tempCount);
 
-                                _showname = "*" + (item._nextlabel.FirstOrDefault() + "/" + _multiootput.LineOutputS[_tempCount]._nextlabel.FirstOrDefault()) + "*";
+                                _showname = "*" + (item._nextlabel.FirstOrDefault() + "/" + _multiOutput.LineOutputS[_tempCount]._nextlabel.FirstOrDefault()) + "*";
                                 if (temp is GridLine)
                                 {
                                     GridLine temp1 = (GridLine)temp;
@@ -451,7 +451,7 @@ namespace TeklaClient.Grid
                             {
                                 _lastLabelName = item._labels[xCount];
 
-                                _tempCount = _multiootput.LineOutputS.Count(c => c._labels[xCount] == _lastLabelName);
+                                _tempCount = _multiOutput.LineOutputS.Count(c => c._labels[xCount] == _lastLabelName);
 
                                 GridResult temp = _yGridResult.ElementAtOrDefault(_tempCount);
 
@@ -459,7 +459,7 @@ namespace TeklaClient.Grid
 
 
 
-                                _showname = "*" + (item._nextlabel.FirstOrDefault() + "/" + _multiootput.LineOutputS[_tempCount]._nextlabel.FirstOrDefault()) + "*";
+                                _showname = "*" + (item._nextlabel.FirstOrDefault() + "/" + _multiOutput.LineOutputS[_tempCount]._nextlabel.FirstOrDefault()) + "*";
 
                                 if (temp is GridLine)
                                 {
@@ -567,16 +567,16 @@ namespace TeklaClient.Grid
         {
             // Sorted by LevelName as text, descending, so "9" comes before "10". Null members are
             // omitted, unlike the output of CollectGrids.
-            var _sqlStr = JsonConvert.SerializeObject(m.OrderByDescending(c => c.LevelName).ToList(),
+            var _gridjson = JsonConvert.SerializeObject(m.OrderByDescending(c => c.LevelName).ToList(),
                           Newtonsoft.Json.Formatting.Indented,
                           new JsonSerializerSettings
                           {
                               NullValueHandling = NullValueHandling.Ignore
                           });
 
-            var _sqlArray = JsonConvert.DeserializeObject<dynamic>(_sqlStr);
+            var _gridjsonarray = JsonConvert.DeserializeObject<dynamic>(_gridjson);
 
-            File.WriteAllText(string.Format(@"{0}Grid.json", Path.GetDirectoryName(outPath) + "\\"), _sqlArray.ToString());
+            File.WriteAllText(string.Format(@"{0}Grid.json", Path.GetDirectoryName(outPath) + "\\"), _gridjsonarray.ToString());
         }
 
 

@@ -44,7 +44,7 @@ namespace TeklaClient.Grid
             if (level < next._labels.Count) next._labels[level] = next.LabelName;
             next._nextlabel = new List<string>(from._nextlabel);
             next.Radius = radial ? from.Radius : from.Radius + grid.PolarSize;
-            double sweep = GetJArccInfo(from.StartAngle, from.EndAngle, from.Radius, grid.PolarSize).Sweep;
+            double sweep = GetJArcInfo(from.StartAngle, from.EndAngle, from.Radius, grid.PolarSize).Sweep;
             next.StartAngle = radial ? from.StartAngle + sweep : from.StartAngle;
             if (next.StartAngle > 360) next.StartAngle -= 360;
             next.EndAngle = next.StartAngle + sweep;
@@ -89,7 +89,7 @@ namespace TeklaClient.Grid
         /// 弧线分段信息: an arc from startAngle to endAngle (degrees) on the given radius, cut into
         /// pieces polarSize long.
         /// </summary>
-        private static JArcInfo GetJArccInfo(double startAngle, double endAngle, double radius, double polarSize)
+        private static JArcInfo GetJArcInfo(double startAngle, double endAngle, double radius, double polarSize)
         {
             JArcInfo info = new JArcInfo();
             info.Sweep = endAngle - startAngle;
