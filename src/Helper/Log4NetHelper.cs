@@ -14,7 +14,7 @@ namespace Helper
         /// Stays false until the static constructor runs; both the constructor and a successful
         /// re-initialisation set it to true.
         /// </summary>
-        static bool IsNeedInitLog4net = false;
+        static bool IsLog4netInitialized = false;
         static ILog m_Log4netLogger;
 
         /// <summary>
@@ -26,7 +26,7 @@ namespace Helper
         {
             log4net.Config.XmlConfigurator.Configure();
             Log4NetHelper.m_Log4netLogger = LogManager.GetLogger(typeof(Log4NetHelper));
-            Log4NetHelper.IsNeedInitLog4net = true;
+            Log4NetHelper.IsLog4netInitialized = true;
         }
 
         /// <summary>
@@ -43,7 +43,7 @@ namespace Helper
                 // already end in a separator. ConfigureAndWatch reloads the file when it changes
                 // on disk.
                 log4net.Config.XmlConfigurator.ConfigureAndWatch(new System.IO.FileInfo(pConfigFilePath + @"\" + pConfigFileName));
-                Log4NetHelper.IsNeedInitLog4net = true;
+                Log4NetHelper.IsLog4netInitialized = true;
                 ILoggerRepository Repository = LogManager.GetRepository(System.Reflection.Assembly.GetExecutingAssembly());
                 IAppender[] aAppender = Repository.GetAppenders();
                 foreach (IAppender item in aAppender)

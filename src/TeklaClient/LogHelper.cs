@@ -17,17 +17,17 @@ namespace TeklaClient
         /// A level of 1 logs as Error and any other value logs as Warn. The folder is created on
         /// every call.
         /// </summary>
-        public static void WriteErrorLog(string classFullName, string pEx, int level = 1)
+        public static void WriteErrorLog(string classFullName, string pMsg, int level = 1)
         {
             try
             {
                 if (level == 1)
                 {//重大异常
-                    Error(classFullName + " " + pEx);
+                    Error(classFullName + " " + pMsg);
                 }
                 else
                 {//提示
-                    Warn(classFullName + " " + pEx);
+                    Warn(classFullName + " " + pMsg);
                 }
                 string path = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\WELREVEL";
                 if (!System.IO.Directory.Exists(path))

@@ -31,7 +31,7 @@ namespace TeklaClient.Sqlite
         {
             // A null or empty path yields null even when an instance already exists, so a caller
             // chaining .Add on the result gets a NullReferenceException.
-            if (string.IsNullOrEmpty(databasePath) == true) return null;
+            if (string.IsNullOrEmpty(databasePath)) return null;
 
             if (instance_ == null)
             {
@@ -154,7 +154,7 @@ namespace TeklaClient.Sqlite
             int count = mDataConection.Insert(m);
             SqliteConnection.instance(mDatabasePath).end();
 
-            return count > 0 ? true : false;
+            return count > 0;
         }
         /// <summary>
         /// 添加 模型树数据
@@ -168,7 +168,7 @@ namespace TeklaClient.Sqlite
             int count = mDataConection.Insert(m);
             SqliteConnection.instance(mDatabasePath).end();
 
-            return count > 0 ? true : false;
+            return count > 0;
         }
         /// <summary>
         /// 添加 模型树类型数据
@@ -182,7 +182,7 @@ namespace TeklaClient.Sqlite
             int count = mDataConection.Insert(m);
             SqliteConnection.instance(mDatabasePath).end();
 
-            return count > 0 ? true : false;
+            return count > 0;
         }
 
         /// <summary>
@@ -210,7 +210,7 @@ namespace TeklaClient.Sqlite
             int count = mDataConection.Insert(m);
             SqliteConnection.instance(mDatabasePath).end();
 
-            return count > 0 ? true : false;
+            return count > 0;
         }
         /// <summary>
         /// 添加 图纸Revit ID数据
@@ -224,7 +224,7 @@ namespace TeklaClient.Sqlite
             int count = mDataConection.Insert(m);
             SqliteConnection.instance(mDatabasePath).end();
 
-            return count > 0 ? true : false;
+            return count > 0;
         }
         /// <summary>
         /// 初始化 图纸
